@@ -8,6 +8,7 @@ public class Script_TippingScaleTimer : Script_TippingScaleBase
     private void Awake()
     {
         OnAwake(SceneType.Game_TippingScaleTimer);
+        _isSurvival = false;
     }
 
     private void Start()

@@ -1,0 +1,15 @@
+// Stand-in for the Unity Ads service (UnityEngine.Advertisements): nothing is fetched or shown; it is
+// ready once initialized, and Show prints a line.
+using System;
+
+namespace UnityEngine.Advertisements
+{
+  public static class Advertisement
+  {
+    public static bool isInitialized { get; internal set; }
+
+    public static void Initialize(string gameId) => isInitialized = true;
+    public static bool IsReady() => isInitialized;
+    public static void Show() => Console.WriteLine("[ad] shown");
+  }
+}
