@@ -1,6 +1,7 @@
 // One run of the program as the console host runs it, with what it prints; tests run one at a time
 // because the engine stand-in is static.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -37,9 +38,10 @@ public sealed class Session : IDisposable
         return _out.ToString().Substring(start);
     }
 
-    /// <summary>The text of the named Text, as `show` prints it.</summary>
-    public string Shown(string name) =>
-        Regex.Match(Run("show"), "^" + name + ": (.*)$", RegexOptions.Multiline).Groups[1].Value;
+    /// <summary>Every active Text, as `show` prints it.</summary>
+    public Dictionary<string, string> Show() =>
+        Regex.Matches(Run("show"), "^([^\\[][^:]*): (.*)$", RegexOptions.Multiline).GroupBy(m => m.Groups[1].Value)
+            .ToDictionary(g => g.Key, g => g.First().Groups[2].Value.TrimEnd());
 
     /// <summary>From the menu into the mode, through the counter, until the game runs.</summary>
     public void StartRound(SceneType mode)
