@@ -19,7 +19,7 @@ namespace DG.Tweening
 {
   public enum Ease { OutQuad, Linear, OutSine, OutBack }
   public enum LoopType { Restart, Yoyo }
-  public enum LogBehaviour { Default, Verbose, ErrorsOnly }
+  public enum LogBehaviour { ErrorsOnly }
   public delegate void TweenCallback();
 
   public abstract class Tween

@@ -41,7 +41,6 @@ namespace UnityEngine
     }
 
     public static void AddScene(string name, Action builder) => _builders[name] = builder;
-    public static bool HasScene(string name) => _builders.ContainsKey(name);
 
     public static void Key(KeyCode key) => Input._key = key;
     public static void Mouse(float x, float y, bool down, bool held, bool up)
@@ -78,7 +77,6 @@ namespace UnityEngine
     static void Activate()
     {
       var scene = _pendingScene._scene;
-      _pendingScene.isDone = true;
       _pendingScene = null;
       foreach (var go in _objects.Where(o => !o._keep && o.transform.parent == null).ToList()) Kill(go);
       SceneName = scene;
@@ -90,7 +88,7 @@ namespace UnityEngine
 
     internal static AsyncOperation LoadScene(string name)
     {
-      if (!HasScene(name))
+      if (!_builders.ContainsKey(name))
       {
         Console.WriteLine("[error] no scene " + name);
         return null;
@@ -214,7 +212,6 @@ namespace UnityEngine
         new GameObject(child.gameObject, "").transform.SetParent(transform);
     }
 
-    public bool activeSelf => _active;
     public bool activeInHierarchy => _active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
     public void SetActive(bool value) => _active = value;
 
@@ -280,7 +277,6 @@ namespace UnityEngine
   public class Behaviour : Component
   {
     public bool enabled { get; set; } = true;
-    public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
   }
 
   public class Coroutine { }
@@ -360,7 +356,6 @@ namespace UnityEngine
   {
     internal string _scene;
     public bool allowSceneActivation { get; set; } = true;
-    public bool isDone { get; internal set; }
   }
 
   public static class Time
@@ -369,9 +364,9 @@ namespace UnityEngine
     public static float timeScale { get; set; } = 1;
   }
 
-  public enum KeyCode { Escape, Space, Return }
+  public enum KeyCode { Escape }
 
-  public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+  public enum TouchPhase { Began, Moved, Ended, Canceled }
 
   public struct Touch
   {

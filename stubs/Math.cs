@@ -11,7 +11,6 @@ namespace UnityEngine
     public static Vector2 zero => new Vector2(0, 0);
     public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
     public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-    public override string ToString() => ((Vector3)this).ToString();
   }
 
   public struct Vector3
@@ -28,7 +27,6 @@ namespace UnityEngine
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
     public static Vector3 operator *(Vector3 a, float f) => new Vector3(a.x * f, a.y * f, a.z * f);
-    public static Vector3 operator *(float f, Vector3 a) => a * f;
     public override string ToString() => FormattableString.Invariant($"({x:0.##}, {y:0.##}, {z:0.##})");
   }
 
@@ -58,8 +56,6 @@ namespace UnityEngine
     public byte r, g, b, a;
     public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
     public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
-    public static implicit operator Color32(Color c) =>
-      new Color32((byte)Math.Round(c.r * 255), (byte)Math.Round(c.g * 255), (byte)Math.Round(c.b * 255), (byte)Math.Round(c.a * 255));
   }
 
   /// <summary>A rotation as a unit quaternion; Euler angles in degrees, applied in Unity's Z, X, Y order.</summary>
