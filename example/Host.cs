@@ -145,24 +145,29 @@ public class Host
 
     static string Show(string name)
     {
-        var go = Engine.Objects.Where(o => o.name == name).OrderBy(o => !o.activeInHierarchy).FirstOrDefault();
-        if (go == null) return "no object " + name;
-        var t = go.transform;
-        var parts = new List<string>
+        var found = Engine.Objects.Where(o => o.name == name).OrderBy(o => !o.activeInHierarchy).ToList();
+        if (found.Count == 0) return "no object " + name;
+        foreach (var go in found)
         {
-            "active " + go.activeInHierarchy,
-            "position " + t.position,
-            "scale " + t.localScale,
-            FormattableString.Invariant($"rotation {t.rotation.eulerAngles.z:0.##}"),
-        };
-        var image = go.GetComponent<Image>();
-        if (image != null)
-            parts.Add(FormattableString.Invariant($"fill {image.fillAmount:0.###} colour {image.color}") + (image.sprite != null ? " sprite " + image.sprite.name : ""));
-        var button = go.GetComponent<Button>();
-        if (button != null) parts.Add("interactable " + button.interactable);
-        var player = go.GetComponent<ClipPlayer>();
-        if (player?.currentClip != null) parts.Add("clip " + player.currentClip);
-        Console.WriteLine(name + ": " + string.Join(", ", parts));
+            var t = go.transform;
+            var parts = new List<string>
+            {
+                "active " + go.activeInHierarchy,
+                "position " + t.position,
+                "scale " + t.localScale,
+                "rotation " + t.rotation.eulerAngles,
+            };
+            if (t is RectTransform rect)
+                parts.Add(FormattableString.Invariant($"size ({rect.sizeDelta.x:0.##}, {rect.sizeDelta.y:0.##})"));
+            var image = go.GetComponent<Image>();
+            if (image != null)
+                parts.Add(FormattableString.Invariant($"fill {image.fillAmount:0.###} colour {image.color}") + (image.sprite != null ? " sprite " + image.sprite.name : ""));
+            var button = go.GetComponent<Button>();
+            if (button != null) parts.Add("interactable " + button.interactable);
+            var player = go.GetComponent<ClipPlayer>();
+            if (player?.currentClip != null) parts.Add("clip " + player.currentClip);
+            Console.WriteLine(name + ": " + string.Join(", ", parts));
+        }
         return null;
     }
 }

@@ -24,14 +24,14 @@ public class StartTests
         {
             session.Run(open, "wait 0.3");
             Assert.Contains("clip anim_menu_selection_transition_enter", session.Run("show Screens"));
-            Assert.Contains("rotation 90", session.Run("show Settings"));
+            Assert.Contains("rotation (0, 0, 90)", session.Run("show Settings"));
             Assert.Contains("interactable True", session.Run("show ScrollView"));
             Assert.Contains("interactable False", session.Run("show Button_Game_Swipe"));
             Assert.Contains("takes no click", session.Run("click Button_Game_Swipe"));
 
             session.Run(close, "wait 0.3");
             Assert.Contains("clip anim_menu_selection_transition_exit", session.Run("show Screens"));
-            Assert.Contains("rotation 0,", session.Run("show Settings"));
+            Assert.Contains("rotation (0, 0, 0)", session.Run("show Settings"));
             Assert.Contains("interactable False", session.Run("show ScrollView"));
             Assert.Contains("interactable True", session.Run("show Button_Game_Swipe"));
         }
