@@ -336,8 +336,26 @@ namespace UnityEngine
   public class RectTransform : Transform
   {
     public Vector2 sizeDelta { get; set; }
-    public Vector2 offsetMin { get; set; }
-    public Vector2 offsetMax { get; set; }
+
+    /// <summary>The rect's lower-left and upper-right edges, for anchors and pivot at the parent's centre;
+    /// setting one keeps the other and moves and resizes the rect to match.</summary>
+    public Vector2 offsetMin
+    {
+      get => new Vector2(localPosition.x - sizeDelta.x / 2, localPosition.y - sizeDelta.y / 2);
+      set => SetEdges(value, offsetMax);
+    }
+
+    public Vector2 offsetMax
+    {
+      get => new Vector2(localPosition.x + sizeDelta.x / 2, localPosition.y + sizeDelta.y / 2);
+      set => SetEdges(offsetMin, value);
+    }
+
+    void SetEdges(Vector2 min, Vector2 max)
+    {
+      sizeDelta = new Vector2(max.x - min.x, max.y - min.y);
+      localPosition = new Vector3((min.x + max.x) / 2, (min.y + max.y) / 2, localPosition.z);
+    }
   }
 
   public class SerializeField : Attribute { }

@@ -63,7 +63,13 @@ public class ModeTests
     {
         using var session = new Session();
         session.StartRound(SceneType.Game_TippingScaleSurvival);
-        Assert.Contains("[sound] Correct", session.Run("drag " + RightSign(session.Show()) + " DropZone", "wait 0.5"));
+        Assert.Contains("position (300, 400, 0)", session.Run("drag Greater Equation1", "show Greater"));
+        var sign = RightSign(session.Show());
+        var place = GameObject.Find(sign).transform.position;
+        Assert.Contains("[sound] Correct", session.Run("drag " + sign + " DropZone"));
+        Assert.Contains("position (540, 800, 0)", session.Run("show " + sign));
+        session.Run("wait 0.5");
+        Assert.Equal(place, GameObject.Find(sign).transform.position);
         Assert.Equal("120", session.Show()["Score"]);
 
         Assert.Contains("[sound] Wrong", session.Run("drag " + WrongSign(session.Show()) + " DropZone", "wait 0.6"));
