@@ -230,7 +230,10 @@ public static class Scenes
         Ui("DropZone", game, 540, 800, typeof(Image), typeof(Script_DropZone));
         var signs = new[] { Script_TippingScaleBase.TippingScaleSolutionType.Greater, Script_TippingScaleBase.TippingScaleSolutionType.Lower, Script_TippingScaleBase.TippingScaleSolutionType.Equal };
         for (int i = 0; i < signs.Length; i++)
-            Btn(signs[i].ToString(), Rect(signs[i] + "Slot", game, 300 + i * 240, 400), 300 + i * 240, 400, "Interactable").gameObject.AddComponent<Script_Draggable>().type = signs[i];
+        {
+            var slot = Rect(signs[i] + "Slot", game, 300 + i * 240, 400);
+            Btn(signs[i].ToString(), slot, slot.position.x, slot.position.y, "Interactable").gameObject.AddComponent<Script_Draggable>().type = signs[i];
+        }
         return logic;
     }
 
