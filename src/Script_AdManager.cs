@@ -22,18 +22,19 @@ public class Script_AdManager : MonoBehaviour
     /// This polls once per frame until an ad is ready; the coroutine stops if this object is
     /// disabled.
     /// </summary>
-    private IEnumerator ShowAdWhenReady()
+    private IEnumerator ShowAdWhenReady(string zone)
     {
-        while (!Advertisement.IsReady())
+        while (!Advertisement.IsReady(zone))
         {
             yield return null;    
         }
-        Advertisement.Show();
+        Advertisement.Show(zone);
     }
 
     public void ShowAd (string zone= "")
     {
-        StartCoroutine(ShowAdWhenReady());
+        // An empty zone means the default placement, which the ad service names by null.
+        StartCoroutine(ShowAdWhenReady(zone == "" ? null : zone));
 
     }
 }

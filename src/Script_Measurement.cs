@@ -82,12 +82,12 @@ public class Script_Measurement : Script_Game_BaseLogic
       OnUpdate();
 
       #region
-      if (Input.touchCount > 0)
+      if (Input.touchCount > 0 && _pauseScript.isPaused == false)
       {
         var touch = Input.GetTouch(0);
         HandleTouch(touch.position, touch.phase);
       }
-      else
+      else if (_pauseScript.isPaused == false)
       {
         if (Input.GetMouseButtonDown(0))
           HandleTouch(Input.mousePosition, TouchPhase.Began);
@@ -167,7 +167,7 @@ public class Script_Measurement : Script_Game_BaseLogic
 
     // Reset Arrow level
     Vector3 stuff = LineTransform.position;
-    stuff.y = 0;
+    stuff.y = ScaleBotPos.position.y;
     LineTransform.position = stuff;
 
     // Reset Solution Marker

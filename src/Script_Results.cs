@@ -360,7 +360,7 @@ public class Script_Results : MonoBehaviour
             // finished along with the results.
             GetComponentInChildren<Script_Graph>().LineSequenceComplete();
 
-            _resultSequence.Complete();
+            _resultSequence.Complete(true);
             // Completing jumps straight to the end state, so the tick source is switched off here
             // in case a count was running.
             scoreCounterTickAudioSource.enabled = false;

@@ -155,7 +155,7 @@ public class Script_Swipe : Script_Game_BaseLogic
 
                 machineryCircle1RectTransform.rotation = Quaternion.Slerp( machineryCircle1RectTransform.rotation,
                     _quaternion, Time.deltaTime * 10);
-                machineryCircle2RectTransform.rotation = Quaternion.Slerp(machineryCircle1RectTransform.rotation,
+                machineryCircle2RectTransform.rotation = Quaternion.Slerp(machineryCircle2RectTransform.rotation,
                     _quaternion, Time.deltaTime * 10);
            
             
@@ -176,14 +176,8 @@ public class Script_Swipe : Script_Game_BaseLogic
             }
         }
 
-        //available when player release mouse button
-        if (touchPhase == TouchPhase.Ended)
-        {
-            //do nothing
-        }
-
-        //works in disabled moment (example when its too fast swipe)
-        if (touchPhase == TouchPhase.Canceled)
+        //available when player release finger or mouse button, and in disabled moment (example when its too fast swipe)
+        if (touchPhase == TouchPhase.Ended || touchPhase == TouchPhase.Canceled)
         {
             ResetGradientColors();
             

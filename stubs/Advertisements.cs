@@ -9,7 +9,7 @@ namespace UnityEngine.Advertisements
     public static bool isInitialized { get; internal set; }
 
     public static void Initialize(string gameId) => isInitialized = true;
-    public static bool IsReady() => isInitialized;
-    public static void Show() => Console.WriteLine("[ad] shown");
+    public static bool IsReady(string placementId) => isInitialized;
+    public static void Show(string placementId) => Console.WriteLine("[ad] shown" + (placementId == null ? "" : " " + placementId));
   }
 }

@@ -183,10 +183,12 @@ namespace DG.Tweening
       }
     }
 
-    /// <summary>Every tween jumps to its end; the callbacks are not run.</summary>
-    public override void Complete()
+    /// <summary>Every tween jumps to its end; the callbacks not yet run are run only with callbacks.</summary>
+    public override void Complete() => Complete(false);
+
+    public void Complete(bool withCallbacks)
     {
-      _silent = true;
+      _silent = !withCallbacks;
       base.Complete();
       _silent = false;
     }

@@ -158,6 +158,11 @@ public class ModeTests
         value = Session.Evaluate(session.Show()["Equation"]);
         y = 400 + (value > 25 ? value - 10 : value + 10) * 20;
         Assert.Contains("[sound] Wrong", session.Run("press 700 " + y, "move 700 " + y, "release 700 " + y, "wait 1"));
+
+        // While paused the scale takes no answer, then or after Resume.
+        session.Run("click Pause", "wait 0.5", "press 700 800", "release 700 800");
+        Assert.Equal("", session.Show()["PlayerSolution"]);
+        Assert.DoesNotMatch("Correct|Wrong", session.Run("click Resume", "wait 1.5"));
     }
 
     [Fact]

@@ -57,6 +57,8 @@ public class ResultsTests
         var output = session.Run("key Escape");
         var shown = session.Show();
         Assert.Contains("[sound] Click", output);
+        Assert.Contains("[sound] NewHighScore", output);
+        Assert.Contains("active True", session.Run("show highScoreNewTextAnimator"));
         Assert.Equal("1,500", shown["playerScoreText"]);
         Assert.Equal("1,500", shown["highScoreText"]);
         var points = GameObject.Find("Graph").GetComponentsInChildren<Image>();
