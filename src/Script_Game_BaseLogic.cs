@@ -416,11 +416,9 @@ public class Script_Game_BaseLogic : MonoBehaviour
 
     animatorSignCorrect.Play(animSignCorrect);
 
-		int playerCurrentScore = _playerScore;
-
 		for (int i = (_scoreRequiredToLevel.Length - 1); i >= 0; i--)
 		{
-			if (playerCurrentScore > _scoreRequiredToLevel[i])
+			if (_playerScore > _scoreRequiredToLevel[i])
 			{
 				playerLevel = i;
 				break;

@@ -37,7 +37,7 @@ public class Script_Measurement_ScaleMarkers : MonoBehaviour
 
     for (int i = 1; i <= 5; i++)
     {
-      GameObject markerObject = Instantiate(baseMarker, baseMarker.transform.position + (v3Offset * i), Quaternion.identity) as GameObject;
+      GameObject markerObject = Instantiate(baseMarker, baseMarker.transform.position + (v3Offset * i), Quaternion.identity);
 
       tempMarkerList.Add(markerObject.transform);
 
@@ -62,7 +62,7 @@ public class Script_Measurement_ScaleMarkers : MonoBehaviour
 
     for (int i = 1; i <= 10; i++)
     {
-      GameObject markerObject = Instantiate(aObject, aObject.transform.position + (v3Offset * i), Quaternion.identity) as GameObject;
+      GameObject markerObject = Instantiate(aObject, aObject.transform.position + (v3Offset * i), Quaternion.identity);
 
       tempMarkerList.Add(markerObject.transform);
     }

@@ -222,10 +222,10 @@ public class Script_Results : MonoBehaviour
             // Each mistake entry gets its own copy of the outer ring, filled to mistake divided by
             // question total; for example, 3 out of 10 gives a fill of 0.3. The fills are appended
             // one after another, 0.8 seconds each.
-            GameObject innerCircle = (GameObject)Object.Instantiate(playerLevelCircleOuter.gameObject);
+            GameObject innerCircle = Object.Instantiate(playerLevelCircleOuter.gameObject);
             _circlesQuestions.Add(innerCircle);
 
-            float innerAmount = (float)playerMistake / (float)playerQuestionTotal;
+            float innerAmount = (float)playerMistake / playerQuestionTotal;
 
             Image innerCircleImage = innerCircle.GetComponent<Image>();
 

@@ -110,15 +110,13 @@ public class Script_Swipe : Script_Game_BaseLogic
 
     private void HandleTouch(Vector3 touchPosition, TouchPhase touchPhase)
     {
-        var _distanceX = EquationTransform.position.x;
-        
         //happens one time when player press mouse button
         if (touchPhase == TouchPhase.Began)
         {
             touchStartPos = touchPosition;
             touchEndPos = touchPosition;
 
-            _distanceFromEquation = touchStartPos.x - _distanceX;
+            _distanceFromEquation = touchStartPos.x - EquationTransform.position.x;
         }
 
         //works in player move finger
@@ -159,10 +157,8 @@ public class Script_Swipe : Script_Game_BaseLogic
                     _quaternion, Time.deltaTime * 10);
            
             
-            var _delta = (float) _swipe;
-
-            gradientColor.a = Mathf.Abs(_delta) / 255;
-            yesNoTextColor.a = Mathf.Abs(_delta) / 255;
+            gradientColor.a = Mathf.Abs(_swipe) / 255;
+            yesNoTextColor.a = Mathf.Abs(_swipe) / 255;
             
             if (_swipe < 0)
             {
