@@ -30,10 +30,10 @@ public class Script_DropZone : MonoBehaviour, IDropHandler, IPointerEnterHandler
 
 	public void OnDrop(PointerEventData eventData)
 	{
-		var _event = eventData.pointerDrag.GetComponent<Script_Draggable>();
-		if (_event != null)
+		var _draggable = eventData.pointerDrag.GetComponent<Script_Draggable>();
+		if (_draggable != null)
 		{
-			OnDraggableDropped(_event);
+			OnDraggableDropped(_draggable);
 		}
 	}
 

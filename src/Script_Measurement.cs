@@ -166,9 +166,9 @@ public class Script_Measurement : Script_Game_BaseLogic
     approxText.SetActive(false);
 
     // Reset Arrow level
-    Vector3 stuff = LineTransform.position;
-    stuff.y = ScaleBotPos.position.y;
-    LineTransform.position = stuff;
+    Vector3 linePosition = LineTransform.position;
+    linePosition.y = ScaleBotPos.position.y;
+    LineTransform.position = linePosition;
 
     // Reset Solution Marker
     ApproxRangeLine.gameObject.SetActive(false);

@@ -27,7 +27,7 @@ public class Script_MenuSelection_Buttons : MonoBehaviour
 	//Поскольку далее для обработки логики присутствуют методы, одинаково проходящиеся по всем кнопкам в этом массиве,
 	//я решил создать массив сразу кнопок для дальнейшей работы с ним, а не с изображениями.
 	
-	private Button[] _Button_SelectionImages;
+	private Button[] _Button_SelectionButtons;
 	private Button _Button_SoundToggleButton;
 	
 	//Переменная для дополнительного контроля Back-кнопки на телефоне (чтобы бывали случаи, когда ей также можно закрывать меню)
@@ -38,7 +38,7 @@ public class Script_MenuSelection_Buttons : MonoBehaviour
 	{
 		_Button_SettingsRectTransform = Button_SettingsButton.GetComponent<RectTransform>();
 		_Button_SoundToggleImage = Button_SoundToggleObject.GetComponent<Image>();
-		_Button_SelectionImages = ScrollViewPanelObject.GetComponentsInChildren<Button>();
+		_Button_SelectionButtons = ScrollViewPanelObject.GetComponentsInChildren<Button>();
 		_Button_SoundToggleButton = Button_SoundToggleObject.GetComponent<Button>();
 		
 		
@@ -110,7 +110,7 @@ public class Script_MenuSelection_Buttons : MonoBehaviour
 		_isPause = true;
 		ScreensAnimation.Play(_animationMenuSelectionTransitionEnter);
 
-		foreach (Button Button in _Button_SelectionImages)
+		foreach (Button Button in _Button_SelectionButtons)
 		{
 			Button.image.raycastTarget = false;
 			Button.interactable = false;
@@ -133,7 +133,7 @@ public class Script_MenuSelection_Buttons : MonoBehaviour
 		
 		_isPause = false;
 		ScreensAnimation.Play(_animationMenuSelectionTransitionExit);
-		foreach (Button Button in _Button_SelectionImages)
+		foreach (Button Button in _Button_SelectionButtons)
 		{
 			Button.image.raycastTarget = true;
 			Button.interactable = true;
